@@ -192,7 +192,7 @@ namespace Keywords_Jeet
 		{
 			SaveFileDialog spf = new SaveFileDialog();
 			spf.Title = "Save Keywords as XLS";
-			spf.Filter = "Excel format (.XLS) | *.XLS";
+			spf.Filter = "Excel format (.XLSX) | *.XLSX";
 			spf.AddExtension = true;
 			spf.OverwritePrompt = true;
 			spf.ShowDialog();
