@@ -129,10 +129,8 @@ namespace Keywords_Jeet
 			content.ObjectForScripting = this;
 			content.Navigate(Globals.GetFilePath(@"harvest\harvest.htm"));
 			// GetHarvest looks up the page's "harvkeyws" element, so the page must have loaded
-			// first; this loop pumps window messages for one second so navigation can progress
-			// before that lookup.
-			DateTime wait = DateTime.Now;
-			while(wait.AddSeconds(1) > DateTime.Now)
+			// first; this loop pumps window messages until navigation has completed.
+			while(content.ReadyState != WebBrowserReadyState.Complete)
 				Application.DoEvents();
 			GetHarvest();
 		}
@@ -184,14 +182,15 @@ namespace Keywords_Jeet
 			StringBuilder keys = new StringBuilder();
 			foreach(Globals.Keyword kw in Keywords)
 				keys.Append(kw.KWord.ToString() + Environment.NewLine);
-			Clipboard.SetText(keys.ToString());
+			if(keys.Length > 0)
+				Clipboard.SetText(keys.ToString());
 			MessageBox.Show("The Keywords have been copied to the clipboard.", "Keywords copied.", MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 
 		public void ExportToExcel()
 		{
 			SaveFileDialog spf = new SaveFileDialog();
-			spf.Title = "Save Keywords as XLS";
+			spf.Title = "Save Keywords as XLSX";
 			spf.Filter = "Excel format (.XLSX) | *.XLSX";
 			spf.AddExtension = true;
 			spf.OverwritePrompt = true;
@@ -200,15 +199,17 @@ namespace Keywords_Jeet
 			{
 				StringBuilder keys = new StringBuilder();
 				int i = 1;
-				var workbook = new ClosedXML.Excel.XLWorkbook();
-            	var worksheet = workbook.Worksheets.Add("Keywords");
-				foreach(Globals.Keyword kw in Keywords)
+				using(var workbook = new ClosedXML.Excel.XLWorkbook())
 				{
-					// Keywords fill A1, A2 and onward with no header row.
-					worksheet.Cell("A" + i).Value = kw.KWord;
-					i++;
+					var worksheet = workbook.Worksheets.Add("Keywords");
+					foreach(Globals.Keyword kw in Keywords)
+					{
+						// Keywords fill A1, A2 and onward with no header row.
+						worksheet.Cell("A" + i).Value = kw.KWord;
+						i++;
+					}
+					workbook.SaveAs(spf.FileName);
 				}
-				workbook.SaveAs(spf.FileName);
 			}
 		}
 		
