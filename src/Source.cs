@@ -85,10 +85,10 @@ namespace Keywords_Jeet
 	public class HarvestResult : Form
 	{
 		
-		public Globals.Keyword KeyMap;
+		public Globals.Keyword Harvest;
 		public List<Globals.Keyword> Keywords;
 		private WebBrowser content;
-		private string harvtxt = @"<table id='tblkeyws'>
+		private string harvestTable = @"<table id='tblkeyws'>
                         <thead>
                             <tr>
                                 <th>
@@ -120,7 +120,7 @@ namespace Keywords_Jeet
 		public HarvestResult(Globals.Keyword harvest, List<Globals.Keyword> keywords)
 		{
 			InitializeComponent();
-			KeyMap = harvest;
+			Harvest = harvest;
 			Keywords = keywords;
 		}
 		
@@ -155,9 +155,9 @@ namespace Keywords_Jeet
 			}
 			// This overwrites the template field, so after the first call no "[keyws]" remains for
 			// another call.
-			harvtxt = harvtxt.Replace("[keyws]", rows.ToString());
-			HtmlElement messages = content.Document.GetElementById("harvkeyws");
-			messages.InnerHtml = harvtxt;
+			harvestTable = harvestTable.Replace("[keyws]", rows.ToString());
+			HtmlElement harvestKeywords = content.Document.GetElementById("harvkeyws");
+			harvestKeywords.InnerHtml = harvestTable;
 		}
 		
 		public void ExportCSV()
