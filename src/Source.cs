@@ -197,7 +197,6 @@ namespace Keywords_Jeet
 			spf.ShowDialog();
 			if(!string.IsNullOrEmpty(spf.FileName))
 			{
-				StringBuilder keys = new StringBuilder();
 				int i = 1;
 				using(var workbook = new ClosedXML.Excel.XLWorkbook())
 				{
@@ -223,7 +222,6 @@ namespace Keywords_Jeet
 		public void CompetitionCheck(string keyword, string id)
 		{
 			string comp = Globals.GetCompetition(keyword);
-			HtmlElement kkurls = content.Document.GetElementById("id");
 			content.Document.InvokeScript("SetCompetition", new object[] {comp, id});
 		}
 		
